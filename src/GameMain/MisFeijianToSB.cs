@@ -1,0 +1,11 @@
+using WeltaVel;
+
+namespace GameMain
+{
+    /// <summary>
+    /// Sword missile with no changes to the base homing behaviour.
+    /// </summary>
+    public class MisFeijianToSB : MissileToSB
+    {
+    }
+}
