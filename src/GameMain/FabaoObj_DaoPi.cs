@@ -1,6 +1,6 @@
 using DG.Tweening;
 using WeltaVel;
-using WeltaVel.Utility;
+using Utility;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,6 +1,6 @@
 using WeltaVel;
 using System.Collections.Generic;
-using WeltaVel.Utility;
+using Utility;
 using UnityEngine;
 
 namespace GameMain

@@ -1,5 +1,5 @@
 using WeltaVel;
-using EntityData;
+using static EntityData;
 using FairyGUI;
 using System.Collections.Generic;
 using UnityEngine;

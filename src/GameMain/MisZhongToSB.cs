@@ -1,5 +1,5 @@
 using WeltaVel;
-using WeltaVel.Utility;
+using Utility;
 using UnityEngine;
 
 namespace GameMain

@@ -1,8 +1,8 @@
 namespace GameMain
 {
     using WeltaVel;
-    using DTMonster;
-    using DTSkill;
+    using static DTMonster;
+    using static DTSkill;
     using System;
     using System.Collections.Generic;
     using UnityEngine;

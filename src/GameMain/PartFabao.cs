@@ -1,7 +1,7 @@
 namespace GameMain
 {
     using WeltaVel;
-    using DTFabao;
+    using static DTFabao;
     using LitJson;
     using System;
     using System.Collections.Generic;

@@ -1,8 +1,8 @@
 namespace GameMain
 {
     using WeltaVel;
-    using DTBox;
-    using DTFabao;
+    using static DTBox;
+    using static DTFabao;
     using LitJson;
     using System.Collections.Generic;
     using UnityEngine;

@@ -1,7 +1,7 @@
 namespace GameMain
 {
     using WeltaVel;
-    using EntityData;
+    using static EntityData;
     using System.Collections.Generic;
     using UnityEngine;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using WeltaVel;
-using WeltaVel.Utility;
+using Utility;
 
 namespace GameMain
 {
@@ -234,7 +234,7 @@ namespace GameMain
                     DTSkillShow.Info.AnimItem nowItem;
                     if (GetNextAnimItem(showTime, out nowItem))
                     {
-                        SB.Anim.Play(BaseAnimator.PriorityLevel.Level3, nowItem.AnimID, nowItem.Speed);
+                        SB.Anim.Play((int)BaseAnimator.PriorityLevel.Level3, nowItem.AnimID, nowItem.Speed);
                     }
                 }
                 //特效表现
@@ -393,7 +393,7 @@ namespace GameMain
                                             List<StateBehaviour> sbList = CtrlPlayer.Instance.CPTarget.GetTargetList(toPostions[i], SB.CCS.Camp, dmg.RangeExtent, dmg.TargetMaxCount);
                                             for (int j = 0; j < sbList.Count; j++)
                                             {
-                                                if (dmg.RangeType == T_ActionSkill.RangeTypes.Sector)
+                                                if (dmg.RangeType == (int)T_ActionSkill.RangeTypes.Sector)
                                                 {
                                                     // The sector is a fixed 90 degree cone: 45 degrees
                                                     // each side of the caster's facing, measured from
@@ -403,7 +403,7 @@ namespace GameMain
                                                         continue;
                                                     }
                                                 }
-                                                else if (dmg.RangeType == T_ActionSkill.RangeTypes.Rect)
+                                                else if (dmg.RangeType == (int)T_ActionSkill.RangeTypes.Rect)
                                                 {
                                                     Vector3 pos = sbList[j].Position - SB.Position;
                                                     float x = Vector3.Dot(SB.Body.transform.forward, pos);
@@ -430,7 +430,7 @@ namespace GameMain
             //在动作结束前结束技能
             switch (tabShow.EndType)
             {
-                case DTSkillShow.Info.EndTypes.AllFinish:
+                case DTSkillShow.Info.EndTypes.Time:
                     if (showTime >= tabShow.EndTime)
                     {
                         ActionFinish();

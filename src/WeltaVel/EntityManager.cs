@@ -99,9 +99,9 @@ namespace WeltaVel
             return t_sb;
         }
 
-        public Dictionary<long, StateBehaviour>.ValueCollection GetSBAll()
+        public List<StateBehaviour> GetSBAll()
         {
-            return dicGameEntity.Values;
+            return new List<StateBehaviour>(dicGameEntity.Values);
         }
 
         private Transform GetParent()

@@ -206,7 +206,7 @@ namespace WeltaVel
             _GO.localScale = _localScale;
         }
 
-        public static void SetLayer(this Transform _GO, int _layer, bool _changeChildern)
+        public static void SetLayer(this Transform _GO, int _layer, bool _changeChildern = false)
         {
             _GO.gameObject.layer = _layer;
 
@@ -219,7 +219,7 @@ namespace WeltaVel
             }
         }
 
-        public static void SetLayer(this GameObject _GO, int _layer, bool _changeChildern)
+        public static void SetLayer(this GameObject _GO, int _layer, bool _changeChildern = false)
         {
             SetLayer(_GO.transform, _layer, _changeChildern);
         }

@@ -1,4 +1,4 @@
-using EntityData.CCS;
+using static EntityData.CCS;
 using System.Collections.Generic;
 using UnityEngine;
 namespace WeltaVel
@@ -315,6 +315,16 @@ namespace WeltaVel
 
         void ChangeRender(MCShadowRender _shadowRender, bool _add)
         {
+            // Models without MCShadowRender cast no shadow.
+            if (_shadowRender == null)
+                return;
+            foreach (Renderer _renderer in _shadowRender.GetShadowRenders())
+            {
+                if (!_add)
+                    ShadowRender.Remove(_renderer);
+                else if (!ShadowRender.Contains(_renderer))
+                    ShadowRender.Add(_renderer);
+            }
         }
 
         private void ShowShadow(bool _show)

@@ -1,5 +1,5 @@
 using DesignPattern;
-using EntityData;
+using static EntityData;
 using System.Collections.Generic;
 using UnityEngine;
 using Utility;
