@@ -126,7 +126,7 @@ public static class Program
     }
 
     /// <summary>The joystick's drag events; x and y are screen offsets from its centre.</summary>
-    static void Drag(float x, float y)
+    public static void Drag(float x, float y)
     {
         UUIRocker rocker = UnityEngine.Object.FindObjectOfType<UUIRocker>();
         if (rocker == null)
@@ -145,7 +145,7 @@ public static class Program
         Frame();
     }
 
-    static void Release()
+    public static void Release()
     {
         UUIRocker rocker = UnityEngine.Object.FindObjectOfType<UUIRocker>();
         if (rocker == null || !dragging)

@@ -43,11 +43,12 @@ public static class Scenes
         Monster(gameLogic.CreateMonsterTrans, 2, 1, 181001, new Vector3(100, 0, 112));
         Monster(gameLogic.CreateMonsterTrans, 2, 1, 140998, new Vector3(100, 0, 116));
 
-        // Near map 1: a sword ring box, the bell box and the herb box.
+        // 5 from map 1, where the joystick walks the player: the sword ring box (drag 0 -100), the
+        // bell box (drag -100 0) and the herb box (drag 100 0).
         gameLogic.CreateBoxTrans = Child(logic, "CreateBox");
-        Marker<CreateBox>(gameLogic.CreateBoxTrans, "Box1121", new Vector3(50, 0, 44)).BoxID = 1121;
-        Marker<CreateBox>(gameLogic.CreateBoxTrans, "Box1311", new Vector3(44, 0, 50)).BoxID = 1311;
-        Marker<CreateBox>(gameLogic.CreateBoxTrans, "Box2101", new Vector3(56, 0, 50)).BoxID = 2101;
+        Marker<CreateBox>(gameLogic.CreateBoxTrans, "Box1121", new Vector3(52.5f, 0, 45.67f)).BoxID = 1121;
+        Marker<CreateBox>(gameLogic.CreateBoxTrans, "Box1311", new Vector3(45.67f, 0, 47.5f)).BoxID = 1311;
+        Marker<CreateBox>(gameLogic.CreateBoxTrans, "Box2101", new Vector3(54.33f, 0, 52.5f)).BoxID = 2101;
 
         logic.SetActive(true);
     }

@@ -80,9 +80,26 @@ namespace UnityEngine
                     if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                     if (t == typeof(Behaviour) && f.Name != "m_Enabled") continue;
                     if (!all && (!f.IsPublic || !Serializable(f.FieldType))) continue;
-                    f.SetValue(to, CopyValue(f.GetValue(from), map, depth, all));
+                    object v = f.GetValue(from);
+                    f.SetValue(to, v == null && !all ? Empty(f.FieldType) : CopyValue(v, map, depth, all));
                 }
             }
+        }
+
+        // Unity's serializer never leaves a saved list or array null: it comes back empty.
+        static object Empty(Type t)
+        {
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(t) : null;
+        }
+
+        // A component read from a prefab file: its saved lists and arrays are empty, not null.
+        internal static void FillSaved(Component c)
+        {
+            for (Type t = c.GetType(); t != null && !EngineType(t); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(Fields))
+                    if (f.IsPublic && !f.IsInitOnly && f.GetValue(c) == null && Serializable(f.FieldType))
+                        f.SetValue(c, Empty(f.FieldType));
         }
 
         static bool Serializable(Type t)

@@ -147,7 +147,7 @@ namespace UnityEngine
                 if (n.Length == 0) continue;
                 Type t = FindType(n);
                 if (t == null) throw new FormatException($"{file}:{lineNo}: unknown component '{n}'");
-                go.AddComponent(t);
+                Cloner.FillSaved(go.AddComponent(t));
             }
         }
 

@@ -38,6 +38,12 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_Parent) return;
+            for (Transform a = p; a != null; a = a.m_Parent)
+                if (a == this)
+                {
+                    Debug.LogError("Cannot make " + name + " a child of itself or of its own child.");
+                    return;
+                }
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             bool wasActive = m_GameObject.activeInHierarchy;
