@@ -12,13 +12,20 @@ public class CombatTests
 {
     static GComponent Bar(StateBehaviour sb) => sb.GetComponentInChildren<HudItem>().GetComponent<UIPanel>().ui;
 
-    [Fact]
-    public void SkillHitsTheNearestEnemyThenCoolsDown()
+    /// <summary>Starts the level with monster 181022 10 ahead of the player, the nearest enemy by far.</summary>
+    static StateBehaviour StartWithNearestEnemy()
     {
         StateXian player = World.StartLevel();
         StateBehaviour nearest = World.Find(181022);
         nearest.SetTransform(player.Position + new Vector3(0, 0, 10), 0);
         World.Find(183012).SetTransform(player.Position + new Vector3(25, 0, 0), 0);
+        return nearest;
+    }
+
+    [Fact]
+    public void SkillHitsTheNearestEnemyThenCoolsDown()
+    {
+        StateBehaviour nearest = StartWithNearestEnemy();
 
         Assert.True(UIHost.Click("Skillbar"));
         Host.Advance(3f);
@@ -81,10 +88,7 @@ public class CombatTests
     [Fact]
     public void KilledMonsterLosesItsBarShowsItsCorpseAndIsRemovedAfter5s()
     {
-        StateXian player = World.StartLevel();
-        StateBehaviour monster = World.Find(181022);
-        monster.SetTransform(player.Position + new Vector3(0, 0, 10), 0);
-        World.Find(183012).SetTransform(player.Position + new Vector3(25, 0, 0), 0);
+        StateBehaviour monster = StartWithNearestEnemy();
         long index = monster.CCS.ObjIndex;
         monster.CCS.HPNow = 1;
 
