@@ -70,7 +70,6 @@ namespace FairyGUI
         public GProgressBar asProgress { get { return this as GProgressBar; } }
         public GButton asButton { get { return this as GButton; } }
         public GList asList { get { return this as GList; } }
-        public GLoader asLoader { get { return this as GLoader; } }
 
         public void SetScale(float sx, float sy) { scaleX = sx; scaleY = sy; }
         public void SetPivot(float px, float py) { pivotX = px; pivotY = py; }
