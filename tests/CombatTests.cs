@@ -99,8 +99,15 @@ public class CombatTests
         Assert.Null(monster.GetComponentInChildren<HudItem>());
         Assert.False(monster.Body.IsShowModel());
         Assert.Equal("Enemies 1g2", UIHost.Find("FUIWindGame/Title/numtxt").text);
+        // The corpse is knocked back 5 units a second for its first half second, less the
+        // frames its model takes to load, then stays.
+        Host.Advance(1f);
+        Transform corpse = monster.Body.GetComponentInChildren<Rigidbody>().transform;
+        float pushed = Vector3.Distance(corpse.position, monster.Body.transform.position);
+        Assert.InRange(pushed, 2f, 2.6f);
 
-        Host.Advance(4f);
+        Host.Advance(3f);
+        Assert.Equal(pushed, Vector3.Distance(corpse.position, monster.Body.transform.position));
         Assert.NotNull(Singleton<EntityManager>.Instance.FindSB(index));
         Host.Advance(1f);
         Assert.Null(Singleton<EntityManager>.Instance.FindSB(index));

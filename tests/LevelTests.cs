@@ -70,6 +70,8 @@ public class LevelTests
         // The middle card is the gourd, 111.
         Assert.True(UIHost.Click("FUIWindFabaoPop/Fabaolist/1"));
         Assert.Contains(111, player.CCS.GetFabaoIDAll());
+        Host.Step();
+        Assert.Contains(player.Fabao.GetComponentsInChildren<FabaoObj>(), f => f.Table.ID == 111);
         Host.Advance(10f);
         Assert.Equal(0f, Vector3.Distance(Scenes.MapStarts[2], player.Position), 1);
         Assert.DoesNotContain("FUIWindFabaoPop", UIHost.Dump());

@@ -82,6 +82,7 @@ namespace GameMain
                 }
 
                 MonoSingleton<CtrlPlayer>.Instance.GetPlayerMain().CCS.AddFabaoID(fID);
+                MonoSingleton<CtrlPlayer>.Instance.GetPlayerMain().ChangeCCS(MonoSingleton<CtrlPlayer>.Instance.GetPlayerMain().CCS);
                 // Flight starts before Hide, while the hide tween plays.
                 MonoSingleton<GameLogic>.Instance.FlyToNext();
 
