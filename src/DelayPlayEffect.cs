@@ -12,7 +12,7 @@ public class DelayPlayEffect : MonoBehaviour {
 	void Update () {
         if (effects == null) return;
         // The counter stops at or past time, so activation happens once per enable.
-        if (counter < time)
+        if (counter < time || counter == 0)
         {
             counter += Time.deltaTime;
             if (counter >= time)

@@ -112,6 +112,16 @@ public class CombatTests
         Host.Advance(1f);
         Assert.Null(Singleton<EntityManager>.Instance.FindSB(index));
         Assert.True(monster == null);
+        // The corpse waits in its pool for the next death of that model.
+        Assert.False(corpse == null);
+        Assert.False(corpse.gameObject.activeSelf);
+
+        // An enemy that never got a bar dies and goes the same way.
+        EntityData.CCS ccs = new EntityData.CCS { ObjIndex = 100, ObjType = EntityData.CCS.OBJType.Monster, Camp = 2, HPMax = 100 };
+        ccs.SetTrans(World.Player.Position + new Vector3(0, 0, 5), 0);
+        Singleton<EntityManager>.Instance.CreateEntity(ccs).Do_Kill(true, World.Player.Position);
+        Host.Advance(5.1f);
+        Assert.Null(Singleton<EntityManager>.Instance.FindSB(100));
     }
 
     [Fact]

@@ -151,9 +151,10 @@ public class ComponentTests
         GameObject other = new GameObject("Other");
         MeshRenderer otherBody = Child<MeshRenderer>(other, "Body");
         Child<MeshRenderer>(other, "Cape");
+        MeshRenderer hat = Child<MeshRenderer>(other, "Hat");   // more renderers than ignored entries
         MCShadowRender byName = other.AddComponent<MCShadowRender>();
         byName.IgnoreShadow = new List<Transform> { cape.transform, new GameObject("X").transform };
-        string log = World.Log(() => Assert.Equal(new Renderer[] { otherBody }, byName.GetShadowRenders()));
+        string log = World.Log(() => Assert.Equal(new Renderer[] { otherBody, hat }, byName.GetShadowRenders()));
         Assert.Contains("Other忽略的影子(Cape)，不是自己的子集", log);
     }
 
@@ -217,6 +218,29 @@ public class ComponentTests
         Assert.True(fx.activeSelf);
         Host.Advance(0.2f);
         Assert.False(fx.activeSelf);
+    }
+
+    [Fact]
+    public void WarningEffectRunsAtOnePlayPerEndTimeWhateverItsLastPlayWas()
+    {
+        World.Reset();
+        Scenes.BuildDebug();
+        Host.Advance(0.2f);
+        EffectManager effects = Singleton<EffectManager>.Instance;
+        PoolModel got = null;
+        effects.Play_Warning(1001, 2, 3, 1f, World.Player, 1, Vector3.zero, Quaternion.identity, null);
+        PoolFactory<EffectPoolFactory>.Instance.PopAsync("1001", pm => got = pm);
+        Host.Step();
+        Animator anim = got.ModelGO.AddComponent<Animator>();
+        effects.PushEffect(got);
+
+        effects.Play_Warning(1001, 2, 3, 2f, World.Player, 1, Vector3.zero, Quaternion.identity, null);
+        Assert.Equal(new Vector3(2, 1, 3), anim.transform.localScale);
+        Assert.Equal(0.5f, anim.speed);
+        Host.Advance(2.1f);
+        Assert.False(anim.gameObject.activeSelf);
+        effects.Play_Warning(1001, 2, 3, 1f, World.Player, 1, Vector3.zero, Quaternion.identity, null);
+        Assert.Equal(1f, anim.speed);
     }
 
     [Fact]

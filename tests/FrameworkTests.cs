@@ -209,6 +209,59 @@ public class FrameworkTests
         Host.Advance(3f);                                 // arrives at 12, then the queued move runs
         Assert.Equal(0f, Vector3.Distance(new Vector3(30, 0, 20), hero.Position), 2);
         Assert.True(hero.IsStand());
+
+        // A flight that lands, and stands as the level has it, before its sword has loaded
+        // leaves no sword behind.
+        hero.Do_FlyMap(hero.Position, 0, hero.Do_Stand);
+        Host.Advance(0.5f);
+        Assert.Null(hero.Body.transform.Find("101(Clone)"));
+        Assert.Equal(Vector3.zero, hero.Body.transform.localPosition);
+    }
+
+    [Fact]
+    public void ColliderIsAZoomedCapsuleUnlessTheModelGivesACapsuleOrBox()
+    {
+        World.Reset();
+        Ground();
+        CCS ccs = new CCS { ObjIndex = 0, ObjType = CCS.OBJType.Monster, Camp = 2, HPMax = 100, Radius = 1, Zoom = 2 };
+        ccs.SetTrans(new Vector3(10, 0, 10), 0);
+        StateBehaviour big = Entities.CreateEntity(ccs);
+        CapsuleCollider capsule = big.Coldr.GetComponent<CapsuleCollider>();
+        Assert.Equal(new Vector3(0, 1.8f, 0), capsule.center);
+        Assert.Equal(3.6f, capsule.height);
+
+        // A sphere is neither: the default capsule stands in.
+        big.Coldr.SetCollider(new GameObject("Model").AddComponent<SphereCollider>());
+        Host.Step();
+        Assert.Equal(new Vector3(0, 1.8f, 0), Assert.Single(big.Coldr.GetComponents<Collider>()).GetComponent<CapsuleCollider>().center);
+    }
+
+    [Fact]
+    public void BodyModelsSurviveBeingPushedTwiceHiddenAfterwardsAndAWeaponRemoved()
+    {
+        World.Reset();
+        Ground();
+        StateBehaviour m = Make(CCS.OBJType.Monster, 10, 10);
+        m.CCS.SetModelID(CCS.ModelType.Body, 24112);
+        m.CCS.SetModelID(CCS.ModelType.Weapon, 101);
+        m.Body.ChangeModel();
+        Host.Step();
+        GameObject weapon = m.Body.GetModelGO(CCS.ModelType.Weapon);
+        Assert.Same(m.Body.GetBodyPartGO(PartBody.Parts.ECenter).transform, weapon.transform.parent);
+
+        m.CCS.SetModelID(CCS.ModelType.Weapon, 0);
+        m.Body.ChangeModel();
+        Assert.False(weapon.activeSelf);
+        m.CCS.SetModelID(CCS.ModelType.Body, 1);
+        m.Body.ChangeModel();
+        Host.Step();
+        Assert.True(m.Body.GetModelGO(CCS.ModelType.Body).activeSelf);
+
+        m.Body.DestroyModel();
+        m.Body.DestroyModel();
+        m.Body.SetShowModel(false);
+        m.Body.SetShowModel(true);
+        Assert.True(m.Body.IsShowModel());
     }
 
     [Fact]

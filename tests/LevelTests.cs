@@ -28,6 +28,15 @@ public class LevelTests
     }
 
     [Fact]
+    public void PlayerCameraWithoutASceneCameraMakesItsOwnMainCamera()
+    {
+        World.Reset();
+        CPlayerCamera view = new GameObject("CPlayerCamera").AddComponent<CPlayerCamera>();
+        Assert.NotNull(view.GetCamera());
+        Assert.Same(view.GetCamera(), Camera.main);
+    }
+
+    [Fact]
     public void JoystickRunsThePlayerRelativeToTheCameraAndReleaseStands()
     {
         StateXian player = World.StartLevel();

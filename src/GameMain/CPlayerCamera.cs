@@ -31,7 +31,7 @@ namespace GameMain
                 else
                 {
                     GameObject Go = GameObject.Instantiate(MonoSingleton<LoadManager>.Instance.Load<GameObject>(Utility.Asset.GetCtrlAsset("MainCamera")));
-                    Go.tag = "Main Camera";
+                    Go.tag = "MainCamera";
                     Cam = Go.GetComponent<Camera>();
                 }
                 Cam.fieldOfView = this.FieldOfView; //设置视角

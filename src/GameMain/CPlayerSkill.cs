@@ -65,7 +65,7 @@ namespace GameMain
         /// </summary>
         public void SkillButton(int _buttonID)
         {      
-            if (!SB.IsCanSkill())
+            if (SB == null || !SB.IsCanSkill())
             {
                 return;
             }

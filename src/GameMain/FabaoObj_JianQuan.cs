@@ -143,13 +143,14 @@ namespace GameMain
                 // Swords are returned in the reverse order they were spawned.
                 PoolFactory<ModelPoolFactory>.Instance.Push(FeijianList[FeijianList.Count-1]);
                 FeijianList.RemoveAt(FeijianList.Count - 1);
-                if (FeijianList.Count == 0)
-                {
-                    //回收完成后，恢复模型显示
-                    gameObject.SetActive(true);
-                    CoroutineManager.Instance.StopCoroutine(HideCoroutine);
-                    HideCoroutine = null;
-                }
+            }
+            // Also reached when no sword was spawned yet, so the model is shown again either way.
+            if (FeijianList.Count == 0)
+            {
+                //回收完成后，恢复模型显示
+                gameObject.SetActive(true);
+                CoroutineManager.Instance.StopCoroutine(HideCoroutine);
+                HideCoroutine = null;
             }
         }
     }

@@ -64,6 +64,12 @@ namespace GameMain
             MonoSingleton<CoroutineManager>.Instance.WaitFrameDoAction(LogicStart);
         }
 
+        private void OnDestroy()
+        {
+            // The listener registered in Start goes with the level.
+            Singleton<EventManager>.Instance.RemoveListener((int)Enum_EvtModel.OnSBDead, OnSBDead);
+        }
+
         /// <summary>
         /// 一切计算后，开始逻辑
         /// </summary>

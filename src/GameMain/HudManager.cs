@@ -98,7 +98,7 @@ namespace GameMain
             {
                 return;
             }
-            FindHud((long)dataArray[0]).DestoryHud();
+            FindHud((long)dataArray[0])?.DestoryHud();
             AllHudDic.Remove(sb.CCS.ObjIndex);
         }
     }

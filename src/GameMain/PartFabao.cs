@@ -42,8 +42,8 @@ namespace GameMain
         /// </summary>
         public void DestroyModel()
         {
-            // Items whose async model load has not yet returned are not in the list and are not
-            // pushed back here.
+            // Items whose async model load has not yet returned are not in the list; their loads
+            // go back to the pool when they return.
             foreach (var _item in listCurrentFabao)
             {
                 PoolFactory<ModelPoolFactory>.Instance.Push(_item.PoolModel);
@@ -124,12 +124,19 @@ namespace GameMain
             {
                 var _table = _item as Info;
                 // Loads finish asynchronously, so the ring is re-ranked as each one arrives, and a
-                // ChangeFabao run in the meantime does not cancel loads still pending.
+                // ChangeFabao run in the meantime does not cancel loads still pending. A load that
+                // returns after DestroyModel, or once the ring holds as many of this item as the
+                // owner does, goes back to the pool.
                 PoolFactory<ModelPoolFactory>.Instance.PopAsync(_table.ModelID.ToString(), (_pm) =>
                 {
+                    if (SB == null || listCurrentFabao.FindAll(_f => _f.Table.ID == _table.ID).Count >= SB.CCS.GetFabaoIDAll().FindAll(_id => _id == _table.ID).Count)
+                    {
+                        PoolFactory<ModelPoolFactory>.Instance.Push(_pm);
+                        return;
+                    }
                     if (_pm.ModelGO != null)
                     {
-                        _pm.ModelGO.gameObject.SetActive(true);
+                        _pm.ModelGO.gameObject.SetActive(IsShow);
                         _pm.ModelGO.SetLayer(gameObject.layer, true);
 
                         FabaoObj _fabao;

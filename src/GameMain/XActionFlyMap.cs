@@ -51,10 +51,10 @@ namespace GameMain
             //无法被触发
             SB.SetLayer(Constant.Layer.DefaultLayerId);
 
-            // If the flight lands before this load returns, the sword object is created afterwards
-            // and never destroyed.
+            // If the flight lands before this load returns, no sword object is created.
             MonoSingleton<LoadManager>.Instance.LoadAsync<GameObject>("Model/101", (_go) =>
             {
+                if (IsDone) return;
                 Feijian = GameObject.Instantiate(_go);
                 Feijian.SetParent(SB.Body.transform, 0);
                 SB.Body.transform.localPosition = Vector3.up * 0.5f;

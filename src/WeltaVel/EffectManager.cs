@@ -102,8 +102,10 @@ namespace WeltaVel
                         _pm.ModelGO.transform.rotation = _rotate;
                         _pm.ModelGO.transform.localScale = new Vector3(_breadth, 1f, _extent);
 
-                        // Takes the attacker's layer so it renders and culls with that character.
-                        _pm.ModelGO.SetLayer(_atk.gameObject.layer, true);
+                        // Takes the attacker's layer so it renders and culls with that character; an
+                        // attacker gone while loading leaves the layer as it is.
+                        if (_atk != null)
+                            _pm.ModelGO.SetLayer(_atk.gameObject.layer, true);
                         _pm.ModelGO.SetActive(true);
 
                         var t_ec = _pm.ModelGO.GetOrAddComponent<ECDestory>();
@@ -204,11 +206,11 @@ namespace WeltaVel
         }
         #region 特效跟着场景一起加速
         /// <summary>
-        /// Speed 1 is skipped as the prefab's own timing already matches.
+        /// Speed 1 is applied too, so an effect reused from the pool loses the speed of its last play.
         /// </summary>
         protected void AddSpeed(GameObject _Ef, float _speed)
         {
-            if (_speed != 1)
+            if (_speed > 0)
             {
                 List<Animator> animatorList = new List<Animator>();
                 Animator obj_anim = _Ef.GetComponent<Animator>();

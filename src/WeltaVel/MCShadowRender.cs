@@ -58,9 +58,8 @@ namespace WeltaVel
                 bool ignore = false;
                 if (FindByName)
                 {
-                    // IgnoreShadow is indexed with the renderer index here, which can run past the
-                    // list's length.
-                    UnityEngine.Debug.LogError("因为" + name + "忽略的影子(" + IgnoreShadow[i].transform.name + ")不是自己的子集，所以用名字查找。请美术尽快修改!");
+                    // Names the renderer that is matched by name.
+                    UnityEngine.Debug.LogError("因为" + name + "忽略的影子(" + MeshRenders[i].transform.name + ")不是自己的子集，所以用名字查找。请美术尽快修改!");
                     for (int ignore_i = 0; ignore_i < IgnoreShadow.Count; ignore_i++)
                     {
                         if (IgnoreShadow[ignore_i].transform.name == MeshRenders[i].transform.name)

@@ -125,8 +125,7 @@ namespace WeltaVel
                     ChangeModel();
                 }
 
-                // Entries set to null by PushModel stay in the dictionary, so this loop can reach
-                // a null value.
+                // PushModel removes its entry, so this loop only reaches models still held.
                 foreach (var _pm in dicCurrentModel.Values)
                 {
                     _pm.ModelGO.SetActive(IsShow);
@@ -193,7 +192,7 @@ namespace WeltaVel
                     {
                         _pm.ModelGO.SetLayer(gameObject.layer, true);
                         _pm.ModelGO.SetParent(transform);
-                        _pm.ModelGO.SetActive(true);
+                        _pm.ModelGO.SetActive(IsShow);
 
                         // The model's own collider is handed to PartColdr, which rebuilds a scaled
                         // copy from it and removes the original.
@@ -220,6 +219,8 @@ namespace WeltaVel
             else
             {
                 PushModel(ModelType.Body);
+                // The points fall back to this part, so the weapon is not bound to the pooled body.
+                UpdateBodyPoints();
             }
 
             // This runs right away, before the async load ends, so the weapon is rebound to the
@@ -270,7 +271,7 @@ namespace WeltaVel
         {
             if (dicCurrentModel.TryGetValue(ModelType.Weapon, out var _pm))
             {
-                _pm.ModelGO.SetActive(true);
+                _pm.ModelGO.SetActive(IsShow);
 
                 // The owner decides which body point holds the weapon; when that point is missing
                 // the weapon falls back to ECenter and an assert is logged.
@@ -339,9 +340,10 @@ namespace WeltaVel
                     {
                         ShadowGO = _pm.ModelGO;
                         ShadowGO.SetParent(SB.transform);
-                        // Example: an unscaled radius of 0.5 gives a diameter of 1, and a shadow
-                        // scale of 1.2 gives a local scale of 1.2; the parent scales it by Zoom.
-                        ShadowGO.transform.localScale = Vector3.one * SB.Coldr.GetDiameter(true) * SB.GetShadowScale();
+                        // Example: a radius of 0.5 gives a diameter of 1, and a shadow scale of 1.2
+                        // gives a local scale of 1.2; the diameter includes Zoom, as the owner is
+                        // not scaled by it.
+                        ShadowGO.transform.localScale = Vector3.one * SB.Coldr.GetDiameter(false) * SB.GetShadowScale();
                     }
                 }
                 );
@@ -578,9 +580,9 @@ namespace WeltaVel
                     //回收淘汰的妆容
                     PoolFactory<ModelPoolFactory>.Instance.Push(_pm);
 
-                    // The key is kept but set to null, and the ID is reset to 0 so the next
-                    // ChangeModel reloads that type.
-                    dicCurrentModel[_type] = null;
+                    // The entry is removed, and the ID is reset to 0 so the next ChangeModel
+                    // reloads that type.
+                    dicCurrentModel.Remove(_type);
 
                     dicCurrentModelID[_type] = 0;
                 }

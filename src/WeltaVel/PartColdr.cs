@@ -74,15 +74,15 @@ namespace WeltaVel
             }
 
             //创建物理碰撞
-            if (_cld == null)
+            if (!(_cld is CapsuleCollider) && !(_cld is BoxCollider))
             {
                 ModelRadius = SB.CCS.Radius;
                 //创建新的物理碰撞
                 CapsuleCollider _newCldr = gameObject.AddComponent<CapsuleCollider>();
                 _newCldr.radius = ModelRadius * SB.CCS.Zoom;
                 _newCldr.height = ModelHight * SB.CCS.Zoom;
-                // The center is not multiplied by Zoom, while height and radius are.
-                _newCldr.center = new Vector3(0, ModelHight * 0.5f, 0);
+                // The center is multiplied by Zoom, like height and radius.
+                _newCldr.center = new Vector3(0, ModelHight * 0.5f * SB.CCS.Zoom, 0);
                 _newCldr.direction = 1;
                 mCollider = _newCldr;
             }
@@ -133,8 +133,7 @@ namespace WeltaVel
                 }
             }
 
-            // Throws when _cld is neither a capsule nor a box, because then no new collider has
-            // been made.
+            // A collider that is neither a capsule nor a box gets the default capsule above.
             mCollider.isTrigger = isTrigger;
 
             //是否显示碰撞

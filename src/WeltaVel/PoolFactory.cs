@@ -90,8 +90,8 @@ namespace WeltaVel {
                     // queue their callback.
                     poolCreateCBK.Add(_poolName, new List<Action<PoolModel>> { _callback });
                     LoadManager.Instance.LoadAsync<UnityEngine.GameObject>(GetFullPath(_name), _effGO => {
-                        // If loading fails the queued callbacks stay registered, and later
-                        // requests for that name only queue up.
+                        // If loading fails the queued callbacks are dropped, so a later request for
+                        // that name loads again.
                         if(_effGO != null) {
                             pool = PoolManager.Instance.CreatePrefabPool(_poolName, _effGO, poolParent);
                             PoolStartCull(pool);
@@ -105,7 +105,7 @@ namespace WeltaVel {
                                 }
                                 poolCreateCBK[_poolName].Clear(); poolCreateCBK.Remove(_poolName);
                             }
-                        }
+                        } else poolCreateCBK.Remove(_poolName);
                     });
                 } else poolCreateCBK[_poolName].Add(_callback);
             } else _callback(new PoolModel(_poolName, pool.Pop(_active)));

@@ -44,9 +44,9 @@ namespace WeltaVel {
             // Guards against the pool itself having been destroyed.
             if(this != null) {
                 instance.SetActive(false);
-                // Without a running cull schedule returned instances are destroyed instead of
-                // kept, so an uncull pool never grows.
-                if(m_cullCoroutine != null) {
+                // Without a running cull schedule only up to m_cullAbove instances are kept and
+                // the rest destroyed, so an uncull pool never grows past its limit.
+                if(m_cullCoroutine != null || m_instanceList.Count < m_cullAbove) {
                     instance.transform.SetParent(this.transform);
                     instance.transform.ResetTransform();
                     m_instanceList.Add(instance);
@@ -91,7 +91,7 @@ namespace WeltaVel {
         public void StartCull(uint cullAbove, float cullDelay) {
             StopCull();
 
-            // A zero or negative delay means no cull coroutine and thus no retention in Push.
+            // A zero or negative delay means no cull coroutine, so Push itself keeps the limit.
             if(cullDelay > 0f) {
                 m_cullCoroutine = CoroutineManager.Instance.WaitTimeRunAction(Cull, cullDelay, cullDelay);
             } else {

@@ -55,6 +55,19 @@ namespace WeltaVel
             }
         }
 
+        private void OnDestroy()
+        {
+            // The command buffer and the hidden replacement material are not freed with the object.
+            if (mCommandBuf != null)
+            {
+                mCommandBuf.Dispose();
+            }
+            if (mReplaceMat != null)
+            {
+                Destroy(mReplaceMat);
+            }
+        }
+
         #region 投射器相关
 
         public void BindTarget(Transform _trans)

@@ -92,6 +92,8 @@ namespace WeltaVel
 
         public void ShowEffect(Transform _parent)
         {
+            // An effect from an earlier body change goes back first, so effects do not stack.
+            DeleteEffect();
             // Quality values outside 1 to 7 leave effid at 0, so no effect plays.
             int effid = 0;
             switch (CCS.Quality)

@@ -155,6 +155,9 @@ namespace WeltaVel {
         }
 
         void OnDragDuan(Vector3 DragPos) {
+            // An axis not in use keeps the pad's own value, so the joystick moves along the other.
+            if (!UseX) DragPos.x = FirstPos.x;
+            if (!UseY) DragPos.y = FirstPos.y;
             float Dis = Vector3.Distance(DragPos, FirstPos); 
             // A zero distance would make LookRotation invalid, so the last values are kept.
             if (Dis > 0)
