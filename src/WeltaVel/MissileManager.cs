@@ -61,9 +61,9 @@ namespace WeltaVel
 
                 _pm.ModelGO.SetParent(TransParent, _startPos, _startDir, _startScale);
 
-                MissileToDir toSB = _pm.ModelGO.GetOrAddComponent<MissileToDir>();
-                toSB.SetTarget(_pos);
-                toSB.Fire(_pm, _dmg, _atk, _slerp, _scale, _speed, _lifeTime, _waitDes);
+                MissileToDir toDir = _pm.ModelGO.GetOrAddComponent<MissileToDir>();
+                toDir.SetTarget(_pos);
+                toDir.Fire(_pm, _dmg, _atk, _slerp, _scale, _speed, _lifeTime, _waitDes);
 
                 _pm.ModelGO.SetActive(true);
             }
