@@ -66,17 +66,17 @@ namespace WeltaVel
             // example, ID 10234 loads the atlas for "102" and looks for a sprite named "10234".
             string subString = str.Substring(0, 3);
             UnityEngine.Object[] objs = MonoSingleton<LoadManager>.Instance.LoadSpriteAtlas(Utility.Asset.GetSpriteAsset(subString));
-            Sprite addNum = null;
+            Sprite iconSprite = null;
             for (int i = 0; i < objs.Length; ++i)
             {
                 if (objs[i].name.Equals(_iconID.ToString()))
                 {
-                    addNum = (Sprite)objs[i];
+                    iconSprite = (Sprite)objs[i];
                     break;
                 }
             }
             // If no sprite matches, this sets a null sprite and the icon is cleared.
-            Icon.sprite = addNum;
+            Icon.sprite = iconSprite;
             Icon.SetNativeSize();
             ShowEffect(AnimateObject.transform);
         }
