@@ -89,11 +89,11 @@ namespace WeltaVel {
                     // Only the first request for a pool name starts the load; later ones just
                     // queue their callback.
                     poolCreateCBK.Add(_poolName, new List<Action<PoolModel>> { _callback });
-                    LoadManager.Instance.LoadAsync<UnityEngine.GameObject>(GetFullPath(_name), _effGO => {
+                    LoadManager.Instance.LoadAsync<UnityEngine.GameObject>(GetFullPath(_name), _prefabGO => {
                         // If loading fails the queued callbacks are dropped, so a later request for
                         // that name loads again.
-                        if(_effGO != null) {
-                            pool = PoolManager.Instance.CreatePrefabPool(_poolName, _effGO, poolParent);
+                        if(_prefabGO != null) {
+                            pool = PoolManager.Instance.CreatePrefabPool(_poolName, _prefabGO, poolParent);
                             PoolStartCull(pool);
                             dicPool.Add(_poolName, pool);
                             List<Action<PoolModel>> _cbkList;
