@@ -119,7 +119,7 @@ namespace WeltaVel {
         //实例化
         private GameObject Instantiate() {
             if(m_prefab == null) return null;
-            GameObject go = Object.Instantiate(m_prefab) as GameObject;
+            GameObject go = Object.Instantiate(m_prefab);
             go.name = m_defaultName;
             go.transform.ResetTransform();
             return go;

@@ -53,7 +53,7 @@ namespace WeltaVel {
             UIBG.rectTransform.anchorMin = Vector2.zero;
             UIBG.rectTransform.anchorMax = Vector2.zero;
 
-            FirstPos = (Vector3)UIBG.rectTransform.position;
+            FirstPos = UIBG.rectTransform.position;
             
             // Starts in the released state, hiding the images in reset mode.
             OnPointerUp();
