@@ -51,8 +51,7 @@ namespace WeltaVel
 	{
 		public DamageItem DamagaCreate(StateBehaviour _atkSB, int _dmgType, int _atkVal)
 		{
-			DamageItem damageItem = new DamageItem() {AtkSB = _atkSB, DmgType = _dmgType, AtkVal = _atkVal};
-			return damageItem;
+			return new DamageItem() {AtkSB = _atkSB, DmgType = _dmgType, AtkVal = _atkVal};
 		}
 	}
 

@@ -85,9 +85,7 @@ namespace WeltaVel {
 
         void IDragHandler.OnDrag(PointerEventData eventData)
         {
-            Vector3 OffsetPos = eventData.position;
-
-            OnDragDuan(OffsetPos);
+            OnDragDuan(eventData.position);
         }
 
 
