@@ -25,7 +25,7 @@ namespace WeltaVel
             // This runs on the first start of a cycle. It marks the entity dead and sends event
             // 1200 carrying ObjIndex.
             SB.CCS.IsDead = true;
-            Singleton<EventManager>.Instance.SendEvent(1200, SB.CCS.ObjIndex);
+            Singleton<EventManager>.Instance.SendEvent((int)GameMain.Enum_EvtModel.OnSBDead, SB.CCS.ObjIndex);
         }
 
         protected override void OnActionStart(params object[] pars)
