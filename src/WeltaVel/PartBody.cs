@@ -524,45 +524,45 @@ namespace WeltaVel
             switch (_parts)
             {
                 case Parts.ETop:
-                    return ETop ?? null;
+                    return ETop;
                 case Parts.ECenter:
-                    return ECenter ?? null;
+                    return ECenter;
                 case Parts.Tou:
-                    return Tou ?? null;
+                    return Tou;
                 case Parts.Xiong:
-                    return Xiong ?? null;
+                    return Xiong;
                 case Parts.Bei:
-                    return Bei ?? null;
+                    return Bei;
                 case Parts.Kua:
-                    return Kua ?? null;
+                    return Kua;
                 case Parts.Shou_L:
-                    return Shou_L ?? null;
+                    return Shou_L;
                 case Parts.Shou_R:
-                    return Shou_R ?? null;
+                    return Shou_R;
                 case Parts.Wuqi_L:
-                    return Wuqi_L ?? null;
+                    return Wuqi_L;
                 case Parts.Wuqi_R:
-                    return Wuqi_R ?? null;
+                    return Wuqi_R;
                 case Parts.Extra0:
-                    return Extra0 ?? null;
+                    return Extra0;
                 case Parts.Extra1:
-                    return Extra1 ?? null;
+                    return Extra1;
                 case Parts.Extra2:
-                    return Extra2 ?? null;
+                    return Extra2;
                 case Parts.Extra3:
-                    return Extra3 ?? null;
+                    return Extra3;
                 case Parts.Extra4:
-                    return Extra4 ?? null;
+                    return Extra4;
                 case Parts.Create0:
-                    return Create0 ?? null;
+                    return Create0;
                 case Parts.Create1:
-                    return Create1 ?? null;
+                    return Create1;
                 case Parts.Create2:
-                    return Create2 ?? null;
+                    return Create2;
                 case Parts.Create3:
-                    return Create3 ?? null;
+                    return Create3;
                 case Parts.Create4:
-                    return Create4 ?? null;
+                    return Create4;
             }
 
             // Unmatched values, EBottom included, resolve to this part's own object.
