@@ -13,7 +13,7 @@ public class FUIGameMain : MonoSingleton<FUIGameMain>
     float cdtime;
     public void Init()
     {
-        EventManager.Instance.RegisterListener(2000, PlayerCD);
+        EventManager.Instance.RegisterListener((int)Enum_Evt.OnPlayerCD, PlayerCD);
     }
 
     public override void OnInit()
