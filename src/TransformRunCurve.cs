@@ -10,14 +10,14 @@ public class TransformRunCurve : MonoBehaviour {
 	public float mF1 = 0f;
 	public float mF2 = 0f;
 	private float mFloat = 0f;
-	private bool isYes = false;
+	private bool isStarted = false;
 	// Use this for initialization
 	void Start () {
-		isYes = true;
+		isStarted = true;
 	}
 	// Update is called once per frame
 	void Update () {
-		if (isYes) {
+		if (isStarted) {
 			mFloat += Time.deltaTime;
 			Vector3 center = (from.position + to.position) * 0.5F;
 			// Shifting the arc's center by mF2 on x and mF1 on y bends the path; zero gives a
