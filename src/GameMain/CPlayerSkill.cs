@@ -204,7 +204,7 @@ namespace GameMain
             // Casting again overwrites it.
             SkillCD[_skillID] = DateTime.Now.AddSeconds(_cd);
             // Event 2000 carries skill ID, expiry time and duration, in that order.
-            Singleton<EventManager>.Instance.SendEvent(2000, _skillID, SkillCD[_skillID], _cd);
+            Singleton<EventManager>.Instance.SendEvent((int)Enum_Evt.OnPlayerCD, _skillID, SkillCD[_skillID], _cd);
         }
     }
 }

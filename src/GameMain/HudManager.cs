@@ -24,7 +24,7 @@ namespace GameMain
 
             EventManager.Instance.RegisterListener(1, SubHp);
             EventManager.Instance.RegisterListener(1100, CreatHud);
-            EventManager.Instance.RegisterListener(1200, DeleteHud);
+            EventManager.Instance.RegisterListener((int)Enum_EvtModel.OnSBDead, DeleteHud);
         }
 
         public void PlusHp()

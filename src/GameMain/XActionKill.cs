@@ -32,7 +32,7 @@ namespace GameMain
             // Marked dead at once so the AI Update and other checks stop acting on this entity.
             SB.CCS.IsDead = true;
 
-            Singleton<EventManager>.Instance.SendEvent(1200, SB.CCS.ObjIndex);
+            Singleton<EventManager>.Instance.SendEvent((int)Enum_EvtModel.OnSBDead, SB.CCS.ObjIndex);
             var _modelID = SB.CCS.GetModelID(CCS.ModelType.Body);
             // The corpse model replaces the body; it may load after OnActionStart has run.
             PoolFactory<ModelDeadPoolFactory>.Instance.PopAsync(_modelID.ToString(),(_pm)=>
