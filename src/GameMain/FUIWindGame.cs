@@ -40,15 +40,15 @@ namespace GameMain
             base.OnInit();
 
             // Listeners are added in OnInit, which runs once per window instance.
-            Singleton<EventManager>.Instance.RegisterListener((int)Enum_Evt.OnPlayerCD, (EventManager.EventCallback)((p) =>
+            Singleton<EventManager>.Instance.RegisterListener((int)Enum_Evt.OnPlayerCD, (p) =>
             {
                 PlayerCD(p);
-            }));
+            });
 
-            Singleton<EventManager>.Instance.RegisterListener((int)Enum_Evt.OnUIShow, (EventManager.EventCallback)((p) =>
+            Singleton<EventManager>.Instance.RegisterListener((int)Enum_Evt.OnUIShow, (p) =>
             {
                 UpdateUIShow(p);
-            }));
+            });
 
 
             GComponent TitleGPn = this.UI.GetChild("Title").asCom;
@@ -73,7 +73,7 @@ namespace GameMain
                 // pause the bar.
                 TimeSpan t = targetTime.Subtract(DateTime.Now);
                 // Fill percent; e.g. cdtime 4 with 1 s left gives 75.
-                skillbar.value = (double)((cdtime - t.TotalSeconds) / cdtime * 100);
+                skillbar.value = (cdtime - t.TotalSeconds) / cdtime * 100;
 
                 if (t.TotalSeconds <= 0.0)
                 {
