@@ -120,9 +120,8 @@ namespace GameMain
             RankPostion();
 
             //创建新的法宝模型
-            foreach (var _item in _newFabaos)
+            foreach (var _table in _newFabaos)
             {
-                var _table = _item as Info;
                 // Loads finish asynchronously, so the ring is re-ranked as each one arrives, and a
                 // ChangeFabao run in the meantime does not cancel loads still pending. A load that
                 // returns after DestroyModel, or once the ring holds as many of this item as the
