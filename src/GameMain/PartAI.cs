@@ -121,8 +121,7 @@ namespace GameMain
             // counting the stand timer.
             AIState = 2;            
 
-            var _postion = RandomMapPostion();
-            SB.Do_MoveToPostion(_postion, true);
+            SB.Do_MoveToPostion(RandomMapPostion(), true);
         }
 
         private void AIDo_BackPostion()

@@ -53,8 +53,7 @@ namespace GameMain
             Singleton<EffectManager>.Instance.Play_InWorld(Table.UseEffect, this, 1, Position, Rotation, null);
 
             var _playerCCS = _player.CCS;
-            var _boxType = Table.BoxType;
-            switch (_boxType)
+            switch (Table.BoxType)
             {
                 case BoxTypes.Fabao:
                     {
