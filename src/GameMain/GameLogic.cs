@@ -154,16 +154,16 @@ namespace GameMain
         //测试用地板
         private void CreatePlayerMap(Vector3 _pos)
         {
-            GameObject player = GameObject.CreatePrimitive(PrimitiveType.Quad);
-            player.SetParent(this.transform);
+            GameObject floor = GameObject.CreatePrimitive(PrimitiveType.Quad);
+            floor.SetParent(this.transform);
             //场景
-            player.SetLayer(Constant.Layer.MapLayerId);
+            floor.SetLayer(Constant.Layer.MapLayerId);
             // Set 0.01 below the start point so the floor never overlaps ground at the same
             // height.
-            player.transform.position = _pos + new Vector3(0, -0.01f, 0);
-            player.transform.rotation = Quaternion.Euler(90, 0, 0);
+            floor.transform.position = _pos + new Vector3(0, -0.01f, 0);
+            floor.transform.rotation = Quaternion.Euler(90, 0, 0);
             // Kept for its collider and layer, but not drawn.
-            player.GetComponent<MeshRenderer>().enabled = false;
+            floor.GetComponent<MeshRenderer>().enabled = false;
         }
 
         //测试用角色
