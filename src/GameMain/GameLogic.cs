@@ -123,8 +123,8 @@ namespace GameMain
             MapStart.SetActive(false);
 
             //把怪 分类
-            CreateMonster[] arrMonsterBox = CreateMonsterTrans.GetComponentsInChildren<CreateMonster>();
-            foreach (var item in arrMonsterBox)
+            CreateMonster[] arrCreateMonster = CreateMonsterTrans.GetComponentsInChildren<CreateMonster>();
+            foreach (var item in arrCreateMonster)
             {
                 if (!dicCreateMonster.ContainsKey(item.Map))
                 {
