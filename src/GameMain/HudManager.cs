@@ -50,9 +50,9 @@ namespace GameMain
         /// </summary>
         private HudItem FindHud(long objindex)
         {
-            HudItem sb;
-            AllHudDic.TryGetValue(objindex, out sb);
-            return sb;
+            HudItem hud;
+            AllHudDic.TryGetValue(objindex, out hud);
+            return hud;
         }
 
         private void CreatHud(params object[] dataArray)
