@@ -85,13 +85,13 @@ namespace GameMain
                 {
                     //找到记录里面距离最大的目标索引
                     float _maxDis = 0;
-                    StateBehaviour _maxDisIndex = null;
+                    StateBehaviour _maxDisSB = null;
                     foreach (var _item in TargetList)
                     {
                         if (_item.Value > _maxDis)
                         {
                             _maxDis = _item.Value;
-                            _maxDisIndex = _item.Key;
+                            _maxDisSB = _item.Key;
                         }
                     }
                     //如果最大距离小于当前目标距离，则跳过改目标
@@ -101,7 +101,7 @@ namespace GameMain
                     }
                     else //替换记录
                     {
-                        TargetList.Remove(_maxDisIndex);
+                        TargetList.Remove(_maxDisSB);
                     }
                 }
                 TargetList.Add(item, TmpDis);
