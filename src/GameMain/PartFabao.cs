@@ -90,19 +90,19 @@ namespace GameMain
             {
                 // Flag is true when the item already exists; existing items are kept rather than
                 // reloaded.
-                var _isNew = false;
+                var _exists = false;
                 for (int i = 0; i < listCurrentFabao.Count; i++)
                 {
                     if (listCurrentFabao[i].Table.ID == _newFabaoID)
                     {
                         _needCreateFabao.Add(listCurrentFabao[i]);
                         listCurrentFabao.RemoveAt(i);
-                        _isNew = true;
+                        _exists = true;
                         break;
                     }
                 }
 
-                if (!_isNew)
+                if (!_exists)
                 {
                     var _fabao = Singleton<DTFabao>.Instance.debugGet(_newFabaoID);
                     _newFabaos.Add(_fabao);
