@@ -84,7 +84,7 @@ namespace GameMain
 
             var _newFabaoIDs = SB.CCS.GetFabaoIDAll();
 
-            var _needCreateFabao = new List<FabaoObj>();
+            var _keptFabao = new List<FabaoObj>();
             var _newFabaos = new List<Info>();
             foreach (var _newFabaoID in _newFabaoIDs)
             {
@@ -95,7 +95,7 @@ namespace GameMain
                 {
                     if (listCurrentFabao[i].Table.ID == _newFabaoID)
                     {
-                        _needCreateFabao.Add(listCurrentFabao[i]);
+                        _keptFabao.Add(listCurrentFabao[i]);
                         listCurrentFabao.RemoveAt(i);
                         _exists = true;
                         break;
@@ -116,7 +116,7 @@ namespace GameMain
                 PoolFactory<ModelPoolFactory>.Instance.Push(listCurrentFabao[i].PoolModel);
             }
             listCurrentFabao.Clear();
-            listCurrentFabao = _needCreateFabao;
+            listCurrentFabao = _keptFabao;
             RankPostion();
 
             //创建新的法宝模型
