@@ -108,39 +108,39 @@ namespace GameMain
                 // CPTarget returns at most TargetCount enemies within TargetRange. A negative
                 // count means no limit; a count of 0 yields no targets and so aborts here.
                 case DTSkill.Info.TargetTypes.SB:
-                    List<StateBehaviour> _temp1 = MonoSingleton<CtrlPlayer>.Instance.CPTarget.GetTargetList(SB.Position, SB.CCS.Camp, TmpInfo.TargetRange, TmpInfo.TargetCount);
-                    if (_temp1.Count == 0)
+                    List<StateBehaviour> _targetsSB = MonoSingleton<CtrlPlayer>.Instance.CPTarget.GetTargetList(SB.Position, SB.CCS.Camp, TmpInfo.TargetRange, TmpInfo.TargetCount);
+                    if (_targetsSB.Count == 0)
                     {
                         Log.Error("技能没有找到目标");
                         return;
                     }
-                    for (int i = 0; i < _temp1.Count; i++)
+                    for (int i = 0; i < _targetsSB.Count; i++)
                     {
-                        TargetSBs.Add(_temp1[i]);
+                        TargetSBs.Add(_targetsSB[i]);
                     }
                     break;
                 case DTSkill.Info.TargetTypes.SBPostion:
-                    List<StateBehaviour> _temp2 = MonoSingleton<CtrlPlayer>.Instance.CPTarget.GetTargetList(SB.Position, SB.CCS.Camp, TmpInfo.TargetRange, TmpInfo.TargetCount);
-                    if (_temp2.Count == 0)
+                    List<StateBehaviour> _targetsSBPostion = MonoSingleton<CtrlPlayer>.Instance.CPTarget.GetTargetList(SB.Position, SB.CCS.Camp, TmpInfo.TargetRange, TmpInfo.TargetCount);
+                    if (_targetsSBPostion.Count == 0)
                     {
                         Log.Error("技能没有找到目标");
                         return;
                     }
-                    for (int i = 0; i < _temp2.Count; i++)
+                    for (int i = 0; i < _targetsSBPostion.Count; i++)
                     {
-                        TargetPostion.Add(_temp2[i].Position);
+                        TargetPostion.Add(_targetsSBPostion[i].Position);
                     }
                     break;
                 // Turns the player to face the single nearest target and passes on the resulting
                 // yaw. Neither target list is filled.
                 case DTSkill.Info.TargetTypes.Rotate:
-                    List<StateBehaviour> _temp3 = MonoSingleton<CtrlPlayer>.Instance.CPTarget.GetTargetList(SB.Position, SB.CCS.Camp, TmpInfo.TargetRange, 1);
-                    if (_temp3.Count == 0)
+                    List<StateBehaviour> _targetsRotate = MonoSingleton<CtrlPlayer>.Instance.CPTarget.GetTargetList(SB.Position, SB.CCS.Camp, TmpInfo.TargetRange, 1);
+                    if (_targetsRotate.Count == 0)
                     {
                         Log.Error("技能没有找到目标");
                         return;
                     }
-                    SB.SetFacetoPostion(_temp3[0].Position);
+                    SB.SetFacetoPostion(_targetsRotate[0].Position);
                     TargetDir = SB.Rotation.eulerAngles.y;
                     break;
             }
