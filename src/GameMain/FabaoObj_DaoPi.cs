@@ -50,7 +50,7 @@ namespace GameMain
                     }
                     break;
                 case 1:
-                    if (AtkTimer > (0.19f))
+                    if (AtkTimer > 0.19f)
                     {
                         // The hit circle's center is 2.5 in front of the player along the locked
                         // direction. With radius 2.5, this covers from the player out to 5 ahead.

@@ -398,7 +398,7 @@ namespace GameMain
                                                     // The sector is a fixed 90 degree cone: 45 degrees
                                                     // each side of the caster's facing, measured from
                                                     // the caster and not from the target point.
-                                                    if (Quaternion.Angle(SB.Rotation, Utility.Math.Lookat_IgnoreHeight(SB.Position, sbList[j].Position)) > (45))
+                                                    if (Quaternion.Angle(SB.Rotation, Utility.Math.Lookat_IgnoreHeight(SB.Position, sbList[j].Position)) > 45)
                                                     {
                                                         continue;
                                                     }
