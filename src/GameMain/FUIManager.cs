@@ -21,7 +21,7 @@ namespace GameMain
             // or this throws.
             string className = UINamespace + uiId.ToString();
 
-            Type type = System.Type.GetType(className.ToString());
+            Type type = System.Type.GetType(className);
             if (type == null)
             {
                 throw new GameFrameworkException(Utility.Text.Format("未定义的FUIWindow类：{0}", className));
