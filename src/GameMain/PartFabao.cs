@@ -32,7 +32,7 @@ namespace GameMain
 
         private void Update()
         {
-            LookAtTarget();
+            RotateFabao();
 
             AttackTarget();
         }
@@ -195,7 +195,7 @@ namespace GameMain
         /// <summary>
         /// 法宝旋转
         /// </summary>
-        private void LookAtTarget()
+        private void RotateFabao()
         {
             // The whole ring turns 90 degrees per second around the owner.
             this.transform.rotation *= Quaternion.Euler(0, frameRotateSpeed * Time.deltaTime, 0);
