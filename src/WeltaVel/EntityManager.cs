@@ -49,7 +49,7 @@ namespace WeltaVel
                     }
 
                     // Event 1000 announces a newly created entity.
-                    EventManager.Instance.SendEvent(1000, _ccs.ObjIndex);
+                    EventManager.Instance.SendEvent((int)GameMain.EVENT_TYPE.CREATE_PLAYER_FINISHED, _ccs.ObjIndex);
                 }
                 else
                 {
